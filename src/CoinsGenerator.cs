@@ -36,8 +36,8 @@ public class CoinsGenerator : MonoBehaviour
         }
 
 
-        // The prefab keeps its own height. X is always 0.
-        obj.transform.position = new Vector3(0, obj.transform.position.y, objectZ);
+        // The prefab keeps its own height. X is the side lane.
+        obj.transform.position = new Vector3(randomX, obj.transform.position.y, objectZ);
 
         objects.Add(obj);
     }
