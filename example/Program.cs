@@ -107,8 +107,9 @@ public static class Program
             }
             if (words[0] == "wait")
             {
-                Wait(float.Parse(words[1]));
-                clock += float.Parse(words[1]);
+                float seconds = float.Parse(words[1]);
+                Wait(seconds);
+                clock += seconds;
                 Status(manager, clock);
             }
             else if (words[0] == "hit" && words.Length == 3)
