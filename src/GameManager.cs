@@ -285,11 +285,12 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Revives the player. Cars cleared while the fail panel was showing stay gone, and the bar at
-    /// HUD child 3/1 refills.
+    /// HUD child 3/1 refills. The sounds switched off at fail come back.
     /// </summary>
     public void Reward()
     {
         MainPlayer.SetActive(true);
+        Sounds.SetActive(true);
         LevelFailPanel.SetActive(false);
         rewardedPanel.SetActive(false);
         HUD.transform.GetChild(3).GetChild(1).GetComponent<Image>().fillAmount = 1;

@@ -22,9 +22,9 @@ public class RewardedVideo_Admob : MonoBehaviour
     {
         rewardBasedVideoAd = RewardBasedVideoAd.Instance;
 
-        // The ad instance is shared, so its handlers are attached only once per app run. The flag
-        // is static so it survives ResetScene. Attaching again would run each handler, including
-        // the reward, once per subscription.
+        // The ad instance is shared, so its handlers are attached only once, until OnDestroy
+        // detaches them for the next scene's instance. Attaching again would run each handler,
+        // including the reward, once per subscription.
         if (rewardBasedEventHandlersSet == false)
         {
             rewardBasedVideoAd.OnAdRewarded += HandleOnAdRewarded;
@@ -109,6 +109,18 @@ public class RewardedVideo_Admob : MonoBehaviour
     public void HandleOnAdLeavingApplication(object sender, EventArgs args)
     {
 
+    }
+
+    void OnDestroy()
+    {
+        rewardBasedVideoAd.OnAdRewarded -= HandleOnAdRewarded;
+        rewardBasedVideoAd.OnAdClosed -= HandleOnAdClosed;
+        rewardBasedVideoAd.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
+        rewardBasedVideoAd.OnAdLeavingApplication -= HandleOnAdLeavingApplication;
+        rewardBasedVideoAd.OnAdLoaded -= HandleOnAdLoaded;
+        rewardBasedVideoAd.OnAdOpening -= HandleOnAdOpening;
+        rewardBasedVideoAd.OnAdStarted -= handleOnAdStarted;
+        rewardBasedEventHandlersSet = false;
     }
 
     public void ResetScene()

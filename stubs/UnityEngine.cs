@@ -159,10 +159,10 @@ namespace UnityEngine
         internal static List<(GameObject obj, float due)> destroys = new List<(GameObject, float)>();
         static HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>(), started = new HashSet<MonoBehaviour>();
 
-        /// <summary>Empties the scene and its waits, and sets the time scale back to 1.</summary>
+        /// <summary>Unloads the scene, empties its waits, and sets the time scale back to 1.</summary>
         public static void Clear()
         {
-            scene.Clear();
+            scene.ToList().ForEach(Destroy);
             timers.Clear();
             destroys.Clear();
             awoken.Clear();
@@ -244,6 +244,7 @@ namespace UnityEngine
 
         static void Destroy(GameObject obj)
         {
+            obj.components.OfType<MonoBehaviour>().Where(awoken.Remove).ToList().ForEach(b => Send(b, "OnDestroy"));
             obj.destroyed = true;
             obj.transform.destroyed = true;
             obj.components.ForEach(c => c.destroyed = true);

@@ -10,9 +10,6 @@ using Xunit;
 
 public class GameTests
 {
-    // RewardedVideo_Admob subscribes once per run, so the first one started gets every ad event.
-    static RewardedVideo_Admob subscriber;
-
     GameManager game;
     StringWriter output;
 
@@ -25,7 +22,6 @@ public class GameTests
         Console.SetOut(output = new StringWriter());
         game = Program.BuildScene();
         Program.Wait(0.02f);
-        subscriber ??= Video();
     }
 
     static RewardedVideo_Admob Video() => Engine.scene.Find(o => o.name == "RewardedVideo").GetComponent<RewardedVideo_Admob>();
@@ -275,6 +271,9 @@ public class GameTests
     public void RewardedVideoRevivesThePlayer()
     {
         NewScene();
+        Video().ResetScene();
+        Assert.Equal(0, Application.loadedLevel);
+        NewScene();
         RewardedVideo_Admob video = Video();
         game.LevelFail();
         game.HUD.transform.GetChild(3).GetChild(1).GetComponent<Image>().fillAmount = 0.2f;
@@ -282,7 +281,7 @@ public class GameTests
         video.rewardedVideoID = "";
         video.Reward_Video_Load();
         Program.Wait(0.02f);
-        Assert.StartsWith("Failed ", subscriber.infoText.text);
+        Assert.StartsWith("Failed ", video.infoText.text);
         video.Reward_Video_Show();
         Assert.Equal(1, Said("show rewarded video of Unity or StartApp"));
         Assert.True(game.LevelFailPanel.activeSelf);
@@ -290,13 +289,10 @@ public class GameTests
         video.rewardedVideoID = "rewarded-video";
         video.Reward_Video_Load();
         Program.Wait(0.02f);
-        Assert.Equal("Loaded", subscriber.infoText.text);
+        Assert.Equal("Loaded", video.infoText.text);
         video.Reward_Video_Show();
-        Assert.True(game.MainPlayer.activeSelf && !game.LevelFailPanel.activeSelf && !game.rewardedPanel.activeSelf);
+        Assert.True(game.MainPlayer.activeSelf && game.Sounds.activeSelf && !game.LevelFailPanel.activeSelf && !game.rewardedPanel.activeSelf);
         Assert.Equal(1, game.HUD.transform.GetChild(3).GetChild(1).GetComponent<Image>().fillAmount);
         Assert.Equal(1, Said("show rewarded video of Unity or StartApp"));
-
-        video.ResetScene();
-        Assert.Equal(0, Application.loadedLevel);
     }
 }
