@@ -22,7 +22,7 @@ public class CoinsGenerator : MonoBehaviour
     {
 
         int randomIndex = Random.Range(0, availableObjects.Length);
-        GameObject obj = (GameObject)Instantiate(availableObjects[randomIndex]);
+        GameObject obj = Instantiate(availableObjects[randomIndex]);
 
         float objectZ = lastObjectZ + Random.Range(objectsMinDistance, objectsMaxDistance);
         float randomX = Random.Range(objectsMinZ, objectsMaxZ);

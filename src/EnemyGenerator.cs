@@ -32,7 +32,7 @@ public class EnemyGenerator : MonoBehaviour
     public void GeneratEnemy()
     {
         // EnemyCars must not be empty.
-        GameObject g = Instantiate(EnemyCars[Random.Range(0, EnemyCars.Count)], transform.position, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(EnemyCars[Random.Range(0, EnemyCars.Count)], transform.position, Quaternion.identity);
         // This overrides the Instantiate position: x 1, y 0, 5 units behind the generator.
         g.transform.position = new Vector3(1, 0, transform.position.z - 5);
     }

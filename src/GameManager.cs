@@ -70,8 +70,8 @@ public class GameManager : MonoBehaviour
         iscomplete = false;
         Instance = this;
         // The level index is zero-based, so one is added for display.
-        LevelT.text = ("Level:" + (MainMenu.CurrentLevel + 1)).ToString();
-        Detail.text = ("Shoot " + MainMenu.CurrentEnemies + " Enemies To Complete The Mission").ToString();
+        LevelT.text = "Level:" + (MainMenu.CurrentLevel + 1);
+        Detail.text = "Shoot " + MainMenu.CurrentEnemies + " Enemies To Complete The Mission";
     }
 
     void Update()

@@ -102,7 +102,7 @@ public class RewardedVideo_Admob : MonoBehaviour
 
     public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
-        infoText.text = "Failed " + args.Message.ToString();
+        infoText.text = "Failed " + args.Message;
 
     }
 
