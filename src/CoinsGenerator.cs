@@ -46,22 +46,21 @@ public class CoinsGenerator : MonoBehaviour
         float playerZ = transform.position.z;
         // New objects are added while the furthest one is less than screenWidthInPoints ahead of
         // this transform. At most one is added per physics step.
-        float removeObjectsZ = playerZ + screenWidthInPoints;
-        float addObjectX = 0.0f;
-        List<GameObject> objectsToRemove = new List<GameObject>();
+        float generateUntilZ = playerZ + screenWidthInPoints;
+        float furthestObjectZ = 0.0f;
         foreach (GameObject obj in objects)
         {
-            // Destroyed entries stay in the list and test false. With none alive, addObjectX stays
-            // 0 and placement restarts from z 0.
+            // Destroyed entries stay in the list and test false. With none alive, furthestObjectZ
+            // stays 0 and placement restarts from z 0.
             if (obj)
             {
                 float objectZ = obj.transform.position.z;
-                addObjectX = Mathf.Max(addObjectX, objectZ);
+                furthestObjectZ = Mathf.Max(furthestObjectZ, objectZ);
             }
         }
-        if (addObjectX < removeObjectsZ)
+        if (furthestObjectZ < generateUntilZ)
         {
-            AddObject(addObjectX);
+            AddObject(furthestObjectZ);
         }
     }
     void Start()
