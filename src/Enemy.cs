@@ -10,7 +10,7 @@ public class Enemy : MonoBehaviour
     bool isMovingRight;
     [SerializeField]
     bool isStartMovingOnX;
-    int startringPosition;
+    int startingPosition;
     public GameObject fire;
 
     // Use this for initialization
@@ -20,15 +20,15 @@ public class Enemy : MonoBehaviour
         int r = Random.Range(-5, 5);
         if (r >= 0)
         {
-            startringPosition = 5;
+            startingPosition = 5;
         }
         else
         {
-            startringPosition = -5;
+            startingPosition = -5;
 
         }
         // The enemy starts 100 units behind its spawn point.
-        transform.position = new Vector3(startringPosition, transform.position.y, transform.position.z - 100);
+        transform.position = new Vector3(startingPosition, transform.position.y, transform.position.z - 100);
         isStartMovingOnX = true;
     }
     public void speedup()
