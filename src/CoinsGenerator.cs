@@ -13,7 +13,6 @@ public class CoinsGenerator : MonoBehaviour
     float screenWidthInPoints;
     public float objectsMinRotation = -45.0f;
     public float objectsMaxRotation = 45.0f;
-    int[] arrR = { -3, -4, -5, -6, -7 };
     /// <summary>
     /// Places one random prefab a random gap ahead of lastObjectZ, for example after z 100 with
     /// gaps of 10 to 20 it lands at z 110 to 120.
